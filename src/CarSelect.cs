@@ -43,10 +43,11 @@ public class CarSelect : MonoBehaviour {
 
 	void Start () {
 
-		// On first run car 0 is granted as owned, so the screen always opens with at least one
-		// usable car.
+		// On first run car 0 is granted as owned and level 1 is opened, so the screen always opens
+		// with at least one usable car and one playable level.
 		if (PlayerPrefs.GetInt("FirstRun") != 3) {
 			PlayerPrefs.SetInt ("Car0", 3);
+			PlayerPrefs.SetInt ("CarLevelNum", 1);
 			PlayerPrefs.SetInt ("FirstRun", 3);
 		}
 

@@ -428,11 +428,11 @@ public class GameStateManager : MonoBehaviour
 
 		yesDoubleReward.SetActive (true);
 
-		// This comes on top of the levelCash that LevelCompleted already credited. With levelCash
-		// 500, coins rise by another 1000, 1500 in all for the level, and the label shows 1000.
+		// LevelCompleted already credited levelCash, so adding it once more makes the level's total
+		// twice the cash. With levelCash 500, coins rise by 1000 in all, and the label shows 1000.
 		int totalCash = levelCash * 2;
 
-		PlayerPrefs.SetInt ("Coins", PlayerPrefs.GetInt ("Coins") + totalCash);
+		PlayerPrefs.SetInt ("Coins", PlayerPrefs.GetInt ("Coins") + levelCash);
 
 		currentEarnedCash.text = "Cash earned : " + totalCash.ToString ();
 	}
@@ -448,7 +448,7 @@ public class GameStateManager : MonoBehaviour
 
 		int totalCash = levelCash * 2;
 
-		PlayerPrefs.SetInt ("Coins", PlayerPrefs.GetInt ("Coins") + totalCash);
+		PlayerPrefs.SetInt ("Coins", PlayerPrefs.GetInt ("Coins") + levelCash);
 
 		currentEarnedCash.text = "Cash earned : " + totalCash.ToString ();
 	}

@@ -54,6 +54,7 @@ public class LevelManager : MonoBehaviour {
 
 	public void CutSceneCompleted()
 	{
+		GameStateManager.instance.CutSceneCompleted();
 	}
 
 	public void SpawnPlayer()

@@ -54,7 +54,7 @@ public class LevelSelect : MonoBehaviour {
 		// CarLevelNum counts opened levels: with 3, Locks[0] to Locks[2] are hidden.
 		temp =PlayerPrefs.GetInt("CarLevelNum");
 
-		for(int i = 0;i <= temp;i++)
+		for(int i = 0;i < Locks.Length;i++)
 		{
 			if(temp > i)
 			{
