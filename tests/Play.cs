@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -12,15 +13,31 @@ static class Play {
 	public static void NewGame () {
 		Engine.Reset ();
 		Scenes.Register ();
+		LevelSelect.adsCounter = 0;
+		GameStateManager.adsCounter = 0;
+		GameStateManager.rateScreenCounter = 1;
 		Log = new StringWriter ();
-		System.Console.SetOut (Log);
+		Console.SetOut (Log);
 	}
 
-	public static T Live<T> () where T : Object {
-		return Object.FindObjectOfType<T> ();
+	public static T Live<T> () where T : UnityEngine.Object {
+		return UnityEngine.Object.FindObjectOfType<T> ();
 	}
 
 	public static bool Shown (string name) {
 		return Engine.Objects.First (go => go.name == name).activeSelf;
+	}
+
+	/// <summary>
+	/// What the stand-ins print while the action runs.
+	/// </summary>
+	public static string Said (Action action) {
+		int from = Log.GetStringBuilder ().Length;
+		action ();
+		return Log.ToString ().Substring (from);
+	}
+
+	public static int Count (string line) {
+		return Log.ToString ().Split (line).Length - 1;
 	}
 }
