@@ -27,7 +27,7 @@ static class Program {
 			bool known;
 			try {
 				known = Command (line.Split (' ', 2));
-			} catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException) {
+			} catch (Exception) {
 				known = false;
 			}
 			if (known)

@@ -22,8 +22,9 @@ namespace UnityEngine {
 
 		public static T FindObjectOfType<T> () where T : Object {
 			foreach (GameObject go in Engine.objects) {
-				if (go.activeSelf && go.GetComponent<T> () != null)
-					return go.GetComponent<T> ();
+				T found = go.GetComponent<T> ();
+				if (go.activeSelf && found != null)
+					return found;
 			}
 			return null;
 		}
