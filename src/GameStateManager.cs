@@ -486,7 +486,7 @@ public class GameStateManager : MonoBehaviour
 
 	public void TimeFailed(){
 		
-		Time.timeScale = 1f;
+		Time.timeScale = 0f;
 
 		useTimeLimit = false;
 
@@ -790,11 +790,11 @@ public class GameStateManager : MonoBehaviour
 
 	void DisplayAds(){
 		
-		// Any stored ShowAds value other than 3 shows interstitials. adsCounter is static and
-		// cycles 0, 1, 2 across calls and scenes. Slot 0 uses Unity Ads, slot 1 uses AdMob, and
-		// slot 2 uses Chartboost. Slots 0 and 2 fall back to AdMob when their network has nothing
-		// ready.
-		if (PlayerPrefs.GetInt ("ShowAds") != 3) {
+		// While the scene has an ad manager, any stored ShowAds value other than 3 shows
+		// interstitials. adsCounter is static and cycles 0, 1, 2 across calls and scenes. Slot 0
+		// uses Unity Ads, slot 1 uses AdMob, and slot 2 uses Chartboost. Slots 0 and 2 fall back to
+		// AdMob when their network has nothing ready.
+		if (AdsManager.instance != null && PlayerPrefs.GetInt ("ShowAds") != 3) {
 			
 			if (adsCounter == 0) {
 				//Check if Unity is Ready

@@ -78,9 +78,13 @@ public class LevelManager : MonoBehaviour {
 			if (GameStateManager.instance.AmmoText)
 				GameStateManager.instance.AmmoText.text = gunHanddle.CurrentGun.Clip.ToString () + " / " + gunHanddle.CurrentGun.ClipSize;
 		} else {
-			// While no player is assigned, it is looked up by the Player tag and the mouse lock is
-			// released.
+			// While no player is assigned, it is looked up by the Player tag, with its damage and gun
+			// components, and the mouse lock is released.
 			m_player = GameObject.FindGameObjectWithTag ("Player");
+			if (m_player) {
+				damageManager = m_player.GetComponent<DamageManager>();
+				gunHanddle = m_player.GetComponent<GunHanddle>();
+			}
 			MouseLock.MouseLocked = false;
 		}
 		

@@ -218,8 +218,8 @@ public class LevelSelect : MonoBehaviour {
 		}
 		else
 		{
-			// A ShowAds value of 3 turns off back-button ads.
-			if(PlayerPrefs.GetInt("ShowAds")!=3)
+			// A ShowAds value of 3, or no ad manager in the scene, turns off back-button ads.
+			if(AdsManager.instance!=null && PlayerPrefs.GetInt("ShowAds")!=3)
 			{
 				// The static counter cycles 0, 1, 2: Unity or AdMob, then AdMob, then Chartboost
 				// or AdMob, and it restarts at 0 with the app.

@@ -98,6 +98,7 @@ public class LevelSceneTests {
 		Assert.True (game.levelFailScreen.activeSelf);
 		Assert.Equal ("Time Over.", game.timesUpText.text);
 		Assert.Equal ("00:00", game.timeText.text);
+		Assert.Equal (0f, Time.timeScale);
 	}
 
 	[Fact]
@@ -111,7 +112,7 @@ public class LevelSceneTests {
 	}
 
 	[Fact]
-	public void PauseShowsAnInterstitialAndStopsTimeUntilResume () {
+	public void PauseShowsAnInterstitialAndStopsTimeUntilResumeAlsoWithNoAdManager () {
 		GameStateManager game = OpenLevel (0);
 		AdRequest.fill = true;
 		Assert.Contains ("[ad] admob InterstitialAd", Play.Said (game.PauseGame));
@@ -123,6 +124,10 @@ public class LevelSceneTests {
 		Assert.Equal (1f, Time.timeScale);
 		Assert.False (game.gamePauseScreen.activeSelf);
 		Assert.True (game.m_inputPanal.activeSelf);
+		AdsManager.instance = null;
+		game.PauseGame ();
+		Assert.True (game.gamePauseScreen.activeSelf);
+		Assert.Equal (0f, Time.timeScale);
 	}
 
 	[Fact]

@@ -186,7 +186,7 @@ public class MenuSceneTests {
 	}
 
 	[Fact]
-	public void BackButtonAdsTakeTheirTurnAfterTheFirstPressAndStayOffWhileShowAdsIs3 () {
+	public void BackButtonAdsTakeTheirTurnAfterTheFirstPressAndStayOffWhileShowAdsIs3OrNoAdManager () {
 		LevelSelect levelSelect = OpenLevelSelect ();
 		AdRequest.fill = Chartboost.fill = true;
 		Assert.DoesNotContain ("[ad]", Play.Said (levelSelect.AdsOnBackButton));
@@ -196,6 +196,9 @@ public class MenuSceneTests {
 		Advertisement.fill = true;
 		Assert.Contains ("[ad] unity video", Play.Said (levelSelect.AdsOnBackButton));
 		PlayerPrefs.SetInt ("ShowAds", 3);
+		Assert.DoesNotContain ("[ad]", Play.Said (levelSelect.AdsOnBackButton));
+		PlayerPrefs.SetInt ("ShowAds", 0);
+		AdsManager.instance = null;
 		Assert.DoesNotContain ("[ad]", Play.Said (levelSelect.AdsOnBackButton));
 	}
 }
