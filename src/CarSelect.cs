@@ -38,8 +38,6 @@ public class CarSelect : MonoBehaviour {
 	public GameObject yesRewardedVideo;
 	public GameObject noRewardedVideo;
 
-	GameObject tempG;
-
 
 	void Start () {
 
@@ -157,12 +155,12 @@ public class CarSelect : MonoBehaviour {
 		CarValue.text = price [ID].ToString ();
 	}
 
-	public void GetGunIndex (int gunID) {
+	public void GetGunIndex (int carID) {
 
 		buttonAudioSource.Play ();
 		cars [ID].SetActive(false);
-		// gunID comes from the UI and is not range-checked against cars.
-		ID = gunID;
+		// carID comes from the UI and is not range-checked against cars.
+		ID = carID;
 		cars [ID].SetActive(true);
 		SetGunProperties (ID);
 		PlayerPrefs.SetInt ("CarID", ID);
@@ -182,36 +180,36 @@ public class CarSelect : MonoBehaviour {
 	/// <summary>
 	/// Only indices 0 to 4 have bar values; any other index leaves the bars from the previous car.
 	/// </summary>
-	public void SetGunProperties (int gunID) {
-		if (gunID == 0) {
+	public void SetGunProperties (int carID) {
+		if (carID == 0) {
 			topSpeed.fillAmount = 0.35f;
 			handling.fillAmount = 0.4f;
 			acceleration.fillAmount = 0.4f;
 			power.fillAmount = 0.8f;
 		}
 
-		if (gunID == 1) {
+		if (carID == 1) {
 			topSpeed.fillAmount = 0.45f;
 			handling.fillAmount = 0.5f;
 			acceleration.fillAmount = 0.46f;
 			power.fillAmount = 0.7f;
 		}
 
-		if (gunID == 2) {
+		if (carID == 2) {
 			topSpeed.fillAmount = 0.52f;
 			handling.fillAmount = 0.55f;
 			acceleration.fillAmount = 0.54f;
 			power.fillAmount = 0.73f;
 		}
 
-		if (gunID == 3) {
+		if (carID == 3) {
 			topSpeed.fillAmount = 0.8f;
 			handling.fillAmount = 0.8f;
 			acceleration.fillAmount = 0.8f;
 			power.fillAmount = 0.4f;
 		}
 
-		if (gunID == 4) {
+		if (carID == 4) {
 			topSpeed.fillAmount = 0.9f;
 			handling.fillAmount = 0.8f;
 			acceleration.fillAmount = 1f;
