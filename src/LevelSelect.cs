@@ -172,9 +172,9 @@ public class LevelSelect : MonoBehaviour {
 	public GameObject Loading;
 	public Image loadingRadial;
 	public Text loadingText;
-	IEnumerator LoadTheLevel(int a)
+	IEnumerator LoadTheLevel(int sceneIndex)
 	{
-		ao = SceneManager.LoadSceneAsync(a);
+		ao = SceneManager.LoadSceneAsync(sceneIndex);
 		
 		Loading.SetActive(true);
 		while(!ao.isDone)
@@ -186,21 +186,21 @@ public class LevelSelect : MonoBehaviour {
 			if(ao.progress ==0.9f)
 			{
 				loadingRadial.fillAmount=1;
-				loadingText.text = 100.ToString()+"%";
+				loadingText.text = "100%";
 				ao.allowSceneActivation=true;
 			}
 			yield return null;
 		}
 	}
-	IEnumerator LoadTheLevel(string a)
+	IEnumerator LoadTheLevel(string sceneName)
 	{
-		ao = SceneManager.LoadSceneAsync(a);
+		ao = SceneManager.LoadSceneAsync(sceneName);
 		
 		Loading.SetActive(true);
 		while (!ao.isDone) {
 			loadingText.text = ((int)(ao.progress * 100)).ToString () + "%";
 			if (ao.progress == 0.9f) {
-				loadingText.text = 100.ToString () + "%";
+				loadingText.text = "100%";
 				ao.allowSceneActivation = true;
 			}
 			yield return null;
@@ -235,12 +235,12 @@ public class LevelSelect : MonoBehaviour {
 					}
 					adsCounter=1;
 				}
-				else if(LevelSelect.adsCounter==1)
+				else if(adsCounter==1)
 				{
 					AdsManager.instance.ShowAdmobInterstitial();
 					adsCounter=2;
 				}
-				else if(LevelSelect.adsCounter==2)
+				else if(adsCounter==2)
 				{
 					if(Chartboost.hasInterstitial(CBLocation.Default))
 					{
