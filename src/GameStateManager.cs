@@ -312,7 +312,7 @@ public class GameStateManager : MonoBehaviour
 				
 				AdsManager.instance.gameplayNativeReward = false;
 
-				GoogleReawardPlayerNative ();
+				GoogleRewardPlayerNative ();
 
 			}
 
@@ -752,9 +752,8 @@ public class GameStateManager : MonoBehaviour
 
     public void GunScopeSlider()
     {
-        float slider = m_scopeSlider.value;
         // The cast truncates, so a slider value of 2.7 gives zoom 2.
-        m_ScopeZoom = (int)slider;
+        m_ScopeZoom = (int)m_scopeSlider.value;
     }
 
     //At the starting of the Game :- Check On Off Toggles
@@ -870,7 +869,7 @@ public class GameStateManager : MonoBehaviour
 		inappScreen.SetActive (true);
 		yesGameplayAd.SetActive (true);
 	}
-	void GoogleReawardPlayerNative()
+	void GoogleRewardPlayerNative()
 	{
 		PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins") + 100);
 		inappScreen.SetActive (true);
@@ -1097,32 +1096,32 @@ public class GameStateManager : MonoBehaviour
 			
 			seconds -= Time.deltaTime;
 
-			string minutesU;
+			string minutesText;
 
 			if (minutes < 10) {
-				minutesU = "0" + minutes.ToString();
+				minutesText = "0" + minutes.ToString();
 			}
 			else {
-				minutesU =  minutes.ToString();
+				minutesText =  minutes.ToString();
 			}
 
-			string secondsU;
+			string secondsText;
 
 			// Seconds are floored and padded to two digits. For example, 9.7 shows as "09" and
 			// 42.3 as "42".
 			if (seconds < 10) {
 				
-				secondsU = "0" + Mathf.FloorToInt(seconds).ToString();
+				secondsText = "0" + Mathf.FloorToInt(seconds).ToString();
 
 			}
 			else {
 				
-				secondsU = Mathf.FloorToInt(seconds).ToString();
+				secondsText = Mathf.FloorToInt(seconds).ToString();
 
 			}
 
 
-			timeText.text = minutesU+":"+ secondsU;
+			timeText.text = minutesText+":"+ secondsText;
 
 		}
 
@@ -1188,7 +1187,7 @@ public class GameStateManager : MonoBehaviour
 				
 				loadingRadial.fillAmount = 1f;
 
-				loadingText.text = 100 + "%";
+				loadingText.text = "100%";
 
 				ao.allowSceneActivation = true;
 
@@ -1207,7 +1206,7 @@ public class GameStateManager : MonoBehaviour
 
 			if (ao.progress == 0.9f) {
 				
-				loadingText.text = 100 + "%";
+				loadingText.text = "100%";
 
 				ao.allowSceneActivation = true;
 
